@@ -7,8 +7,6 @@ using Obtanix.ToolKit.ImageRepresentations;
 using Obtanix.ToolKit.Tool;
 using Obtanix.Utility;
 using Obtanix.ToolKit.Tool.Serialization;
-using Obtanix.DataAccess;
-using Obtanix.DataAccess.Serialization;
 
 namespace Obtanix.ToolKit.LegacyUISerialization
 {
@@ -124,7 +122,8 @@ namespace Obtanix.ToolKit.LegacyUISerialization
 
 		private byte[] ConvertToByteArray(Image image)
 		{
-			return (byte[])new ImageConverter().ConvertTo(image, typeof(byte[]));
+			// Redrawn first, so that the same picture gives the same bytes whatever its stored pixel format.
+			return (byte[])new ImageConverter().ConvertTo(new Bitmap(image, image.Size), typeof(byte[]));
 		}
 
 
