@@ -53,12 +53,8 @@ namespace Obtanix.ToolKit.LegacyUISerialization
 				imageName = "Image";
 			}
 
-			// The picture is redrawn into a new Bitmap of the same size before it is converted to
-			// bytes.
-			Bitmap bitmap = new Bitmap(image, image.Size);
-
 			// Use the instance returned by Add, which may be one already held by the repository.
-			return _imageRepository.Add(new SerializableImage(ConvertToByteArray(bitmap), imageName, bitmap.Width, bitmap.Height));
+			return _imageRepository.Add(new SerializableImage(ConvertToByteArray(image), imageName, image.Width, image.Height));
 		}
 
 		public Animation DeserializeAnimatedImage(String name, SerializationInfo info, DocumentSerializationContext tdsContext)
@@ -122,8 +118,12 @@ namespace Obtanix.ToolKit.LegacyUISerialization
 
 		private byte[] ConvertToByteArray(Image image)
 		{
-			// Redrawn first, so that the same picture gives the same bytes whatever its stored pixel format.
-			return (byte[])new ImageConverter().ConvertTo(new Bitmap(image, image.Size), typeof(byte[]));
+			// The picture is redrawn into a new Bitmap of the same size before it is converted to
+			// bytes, so that the same picture gives the same bytes whatever its stored pixel format.
+			using (Bitmap bitmap = new Bitmap(image, image.Size))
+			{
+				return (byte[])new ImageConverter().ConvertTo(bitmap, typeof(byte[]));
+			}
 		}
 
 
