@@ -60,13 +60,8 @@ namespace Obtanix
 
         private void ExecuteProTechGII54187000AVersion54Converter(string sidSpecification, ISettingsAccess2 settingsAccess, IUserMessages userMessages)
         {
-            // The converter is created once and reused, so its source specification and settings
-            // access come from the first call only; later calls with a different specification
-            // still convert using the first one.
-            if (_ProTechGII54187000AVersion54Converter == null)
-            {
-                _ProTechGII54187000AVersion54Converter = new ProTechGII54187000AVersion54Converter(sidSpecification, settingsAccess);
-            }
+            // A new converter for each call, so it converts this call's specification and settings.
+            _ProTechGII54187000AVersion54Converter = new ProTechGII54187000AVersion54Converter(sidSpecification, settingsAccess);
 
             _ProTechGII54187000AVersion54Converter.Convert(userMessages);
         }

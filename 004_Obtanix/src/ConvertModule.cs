@@ -85,11 +85,8 @@ namespace Obtanix
 
         private void ExecuteProTechGII54183654AVersion179Converter(string sidSpecification, ISettingsAccess2 settingsAccess, IUserMessages userMessages)
         {
-            // The converter is built once, with the first call's sid and settings access; later
-            // calls reuse it even if they pass a different sid or settings access, so those later
-            // values are ignored.
-            if (_ProTechGII54183654AVersion179Converter == null)
-                _ProTechGII54183654AVersion179Converter = new ProTechGII54183654AVersion179Converter(sidSpecification, settingsAccess);
+            // A new converter for each call, so it converts this call's sid and settings access.
+            _ProTechGII54183654AVersion179Converter = new ProTechGII54183654AVersion179Converter(sidSpecification, settingsAccess);
 
             _ProTechGII54183654AVersion179Converter.Convert(userMessages);
         }

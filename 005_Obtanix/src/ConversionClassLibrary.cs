@@ -91,12 +91,8 @@ namespace Obtanix
         /// <param name="userMessages"></param>
         private void ExecuteProTechGII54187000NEWVersion53Converter(string sidSpecification, ISettingsAccess2 settingsAccess, IUserMessages userMessages)
         {
-            // The converter is built once per library instance. Later calls reuse it along with
-            // the specification and settings access it was first built with.
-            if (_ProTechGII54187000NEWVersion53Converter == null)
-            {
-                _ProTechGII54187000NEWVersion53Converter = new ProTechGII54187000NEWVersion53Converter(sidSpecification, settingsAccess);
-            }
+            // A new converter for each call, built with this call's specification and settings access.
+            _ProTechGII54187000NEWVersion53Converter = new ProTechGII54187000NEWVersion53Converter(sidSpecification, settingsAccess);
             _ProTechGII54187000NEWVersion53Converter.Convert(userMessages);
         }
     }

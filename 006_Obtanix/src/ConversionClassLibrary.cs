@@ -53,13 +53,9 @@ namespace Obtanix
 
         private void ExecuteProTechGII54183654BVersion181Converter(string sidSpecification, ISettingsAccess2 settingsAccess, IUserMessages userMessages)
         {
-            // The converter is built only on the first conversion and reused afterwards, so later
-            // calls keep the first call's source specification and settings access even when
-            // different ones are passed.
-            if (_ProTechGII54183654BVersion181Converter == null)
-            {
-                _ProTechGII54183654BVersion181Converter = new ProTechGII54183654BVersion181Converter(sidSpecification, settingsAccess);
-            }
+            // A new converter for each conversion, so it uses this call's source specification and
+            // settings access.
+            _ProTechGII54183654BVersion181Converter = new ProTechGII54183654BVersion181Converter(sidSpecification, settingsAccess);
 
             _ProTechGII54183654BVersion181Converter.Convert(userMessages);
         }

@@ -126,13 +126,9 @@ namespace Obtanix
 
         private void ExecuteProTechGII54187349AVersion4Converter(string sidSpecification, ISettingsAccess2 settingsAccess, IUserMessages userMessages)
         {
-            if (_ProTechGII54187349AVersion4Converter == null)
-            {
-                // The converter is built once and cached, so the specification and settings access
-                // from the first call are kept for every later call. A second conversion of a
-                // different source reuses the first source's data.
-                _ProTechGII54187349AVersion4Converter = new ProTechGII54187349AVersion4Converter(sidSpecification, settingsAccess);
-            }
+            // A new converter for each conversion, so a second source is converted with its own
+            // specification and settings access.
+            _ProTechGII54187349AVersion4Converter = new ProTechGII54187349AVersion4Converter(sidSpecification, settingsAccess);
             _ProTechGII54187349AVersion4Converter.Convert(userMessages);
         }
 

@@ -46,6 +46,13 @@ namespace Obtanix.Tests
             Assert.Contains("Source specification: " + source, messages);
             Assert.Equal("3600", settingsAccess.Target["Speed.Max"]);
             Assert.Equal("100", settingsAccess.Target["Trip.Level"]);
+
+            // A second conversion on the same library converts the new source, not the first one.
+            SettingsAccess next = new SettingsAccess(
+                new Dictionary<string, string> { { "Speed.Max", "1800" } },
+                new Dictionary<string, string> { { "Speed.Max", "3000" } });
+            Assert.Contains("Source specification: ProTechGII Version-176", Convert(library, "ProTechGII Version-176", next).Messages);
+            Assert.Equal("1800", next.Target["Speed.Max"]);
         }
 
         [Theory]
