@@ -122,13 +122,14 @@ namespace Obtanix
         {
             //Get the name of the assembly
             string strAssemblyName = new AssemblyName(args.Name).Name;
+            //Only the conversion library is resolved here; any other name is left to the runtime
+            if (!string.Equals(strAssemblyName, "9927-1810K", StringComparison.OrdinalIgnoreCase))
+                return null;
             //We want to extend the search to include custom user conversion libs
             string strConversionLibPath = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Obtanix\\ToolKit\\SettingsConversion\\9927-1810K.dll";
             if (!System.IO.File.Exists(strConversionLibPath))
                 return null;
 
-           // Whatever assembly name was asked for, this same file is loaded and returned;
-           // returning null instead lets the runtime report the original load failure.
            return Assembly.LoadFrom(strConversionLibPath);
         }
 

@@ -90,9 +90,10 @@ namespace Obtanix
         /// <returns>Assembly if found.</returns>
         public static Assembly FindAssembly(object sender, ResolveEventArgs args)
         {
-            // The requested name is parsed but never compared, so the same file is returned for
-            // any assembly the runtime fails to resolve.
+            // Only the conversion engine is resolved here; any other name is left to the runtime.
             string str = new AssemblyName(args.Name).Name;
+            if (!string.Equals(str, "9927-1810K", StringComparison.OrdinalIgnoreCase))
+                return null;
             string fullName = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Obtanix\ToolKit\SettingsConversion\9927-1810K.dll";
             // Returning null lets the runtime continue its normal failure path when the file is
             // not installed.
