@@ -17,17 +17,15 @@ namespace Obtanix
         private IUserMessages _userMessages;
         private string _settingsGroup = "No Groups";
 
-        /// <summary>
-        /// Each new instance adds another resolver handler to the AppDomain, and it is never
-        /// removed.
-        /// </summary>
         public ProTechGII54187000AVersion54Converter(string sourceSidSpecification, ISettingsAccess2 settingsAccess)
         {
             _sourceSidSpecification = sourceSidSpecification;
             _settingsAccess = settingsAccess;
 
             // The engine assembly sits outside the probing path, so the resolver must be
-            // registered before Convert first touches engine types.
+            // registered before Convert first touches engine types. It is static, so removing it
+            // first keeps one subscription however many converters are built.
+            AppDomain.CurrentDomain.AssemblyResolve -= FindAssembly;
             AppDomain.CurrentDomain.AssemblyResolve += FindAssembly;
         }
 

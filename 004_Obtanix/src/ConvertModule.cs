@@ -113,8 +113,9 @@ namespace Obtanix
         {
             _sourceSidSpecification = sourceSidSpecification;
             _settingsAccess = settingsAccess;
-            // Every new converter adds another handler to the application domain and none is
-            // removed, so the handler stays attached for the life of the domain.
+            // The handler is static, so removing it first keeps one subscription however many
+            // converters are built.
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(FindAssembly);
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FindAssembly);
         }
 

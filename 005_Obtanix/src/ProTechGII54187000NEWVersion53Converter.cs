@@ -26,8 +26,9 @@ namespace Obtanix
         {
             _sourceSidSpecification = sourceSidSpecification;
             _settingsAccess = settingsAccess;
-            // A handler is added every time a converter is built, so it lets the runtime find the
-            // shared conversion library when normal probing fails.
+            // Lets the runtime find the shared conversion library when normal probing fails. The
+            // handler is static, so removing it first keeps one subscription per process.
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(FindAssembly);
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FindAssembly);
         }
 

@@ -18,8 +18,9 @@ namespace Obtanix
             _sourceSidSpecification = sourceSidSpecification;
             _settingsAccess = settingsAccess;
 
-            // The handler is attached once per instance and never removed, so each new converter
-            // adds another subscription.
+            // The handler is static, so removing it first keeps one subscription however many
+            // converters are built.
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(FindAssembly);
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FindAssembly);
         }
 

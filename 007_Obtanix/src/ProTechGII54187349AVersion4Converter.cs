@@ -77,8 +77,9 @@ namespace Obtanix
         {
             _sourceSidSpecification = sourceSidSpecification;
             _settingsAccess = settingsAccess;
-            // The handler is added on every construction and never removed, so each new converter
-            // instance adds one more subscription for the rest of the process.
+            // The handler is static, so removing it first keeps one subscription for the rest of
+            // the process however many converters are built.
+            AppDomain.CurrentDomain.AssemblyResolve -= FindAssembly;
             AppDomain.CurrentDomain.AssemblyResolve += FindAssembly;
         }
 
