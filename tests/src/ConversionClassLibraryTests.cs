@@ -1,8 +1,8 @@
-extern alias p003;
-extern alias p004;
-extern alias p005;
-extern alias p006;
-extern alias p007;
+extern alias ProTechGII54187000AVersion54;
+extern alias ProTechGII54183654AVersion179;
+extern alias ProTechGII54187000NEWVersion53;
+extern alias ProTechGII54183654BVersion181;
+extern alias ProTechGII54187349AVersion4;
 
 using System;
 using System.Collections.Generic;
@@ -15,11 +15,11 @@ namespace Obtanix.Tests
     {
         public static IEnumerable<object[]> Plugins()
         {
-            yield return new object[] { new p003::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-7000A Version-54", "ProTechGII 5418-6274A Version-186", "5418-7000 rev A.sid" };
-            yield return new object[] { new p004::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-3654A Version-179", "ProTechGII Version-178", "5418-3654 A.sid" };
-            yield return new object[] { new p005::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-7000NEW Version-53", "ProTech GII 5418-6347A Version-52", "5418-7000 rev NEW.sid" };
-            yield return new object[] { new p006::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-3654B Version-181", "ProTech GII 5418-3654A Version-179", "5418-3654 B.sid" };
-            yield return new object[] { new p007::Obtanix.ConversionClassLibrary(), "ProTechGII 5418-7349A Version-4", "ProTechGII 5418-7349- Version-3", "5418-7349 rev A.sid" };
+            yield return new object[] { new ProTechGII54187000AVersion54::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-7000A Version-54", "ProTechGII 5418-6274A Version-186", "5418-7000 rev A.sid" };
+            yield return new object[] { new ProTechGII54183654AVersion179::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-3654A Version-179", "ProTechGII Version-178", "5418-3654 A.sid" };
+            yield return new object[] { new ProTechGII54187000NEWVersion53::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-7000NEW Version-53", "ProTech GII 5418-6347A Version-52", "5418-7000 rev NEW.sid" };
+            yield return new object[] { new ProTechGII54183654BVersion181::Obtanix.ConversionClassLibrary(), "ProTech GII 5418-3654B Version-181", "ProTech GII 5418-3654A Version-179", "5418-3654 B.sid" };
+            yield return new object[] { new ProTechGII54187349AVersion4::Obtanix.ConversionClassLibrary(), "ProTechGII 5418-7349A Version-4", "ProTechGII 5418-7349- Version-3", "5418-7349 rev A.sid" };
         }
 
         private static UserMessages Convert(ISettingsConversionLibrary2 library, string source, SettingsAccess settingsAccess)
@@ -65,7 +65,7 @@ namespace Obtanix.Tests
             Dictionary<string, string> source = new Dictionary<string, string>();
             Array.ForEach(markers, marker => source.Add(marker, "1"));
 
-            List<string> messages = Convert(new p003::Obtanix.ConversionClassLibrary(), "ProTechGII Version-176",
+            List<string> messages = Convert(new ProTechGII54187000AVersion54::Obtanix.ConversionClassLibrary(), "ProTechGII Version-176",
                 new SettingsAccess(source, new Dictionary<string, string>())).Messages;
 
             Assert.Contains("Settings group: " + expectedGroup, messages);
@@ -74,7 +74,7 @@ namespace Obtanix.Tests
         [Fact]
         public void UnlistedSourceThrows()
         {
-            Assert.Throws<Exception>(() => Convert(new p006::Obtanix.ConversionClassLibrary(), "ProTechGII Version-184",
+            Assert.Throws<Exception>(() => Convert(new ProTechGII54183654BVersion181::Obtanix.ConversionClassLibrary(), "ProTechGII Version-184",
                 new SettingsAccess(new Dictionary<string, string>(), new Dictionary<string, string>())));
         }
     }
