@@ -137,18 +137,18 @@ namespace Obtanix.ToolKit.LegacyUISerialization
 			Dictionary<String, Bitmap> switchableImageBitmaps = context.RetrieveTemporary(descriptor, "_toolKitImage.Bitmaps") as Dictionary<String, Bitmap>;
 			if (switchableImageBitmaps != null)
 			{
-				foreach (KeyValuePair<String, Bitmap> x in switchableImageBitmaps)
+				foreach (KeyValuePair<String, Bitmap> namedBitmap in switchableImageBitmaps)
 				{
-					Bitmap bmp = x.Value;
+					Bitmap bmp = namedBitmap.Value;
 					// Matched by content against images loaded earlier in the document.
 					ISerializableImage image = _imageRepository.FindEquivalentImage(
-						new SerializableImage(ConvertToByteArray(bmp), x.Key, bmp.Width, bmp.Height));
+						new SerializableImage(ConvertToByteArray(bmp), namedBitmap.Key, bmp.Width, bmp.Height));
 
 					Animation animation = new Animation(image, image.Name, null);
 
 					animation = _animationRepository.Add(animation);
 
-					imageRepresentations.Add(x.Key, animation);
+					imageRepresentations.Add(namedBitmap.Key, animation);
 				}
 			}
 			else
@@ -158,17 +158,17 @@ namespace Obtanix.ToolKit.LegacyUISerialization
 				{
 					return;
 				}
-				foreach (KeyValuePair<String, Image> x in switchableImages)
+				foreach (KeyValuePair<String, Image> namedImage in switchableImages)
 				{
-					Image image = x.Value;
+					Image image = namedImage.Value;
 					ISerializableImage sImage = _imageRepository.FindEquivalentImage(
-						new SerializableImage(ConvertToByteArray(image), x.Key, image.Width, image.Height));
+						new SerializableImage(ConvertToByteArray(image), namedImage.Key, image.Width, image.Height));
 
 					Animation animation = new Animation(sImage, sImage.Name, null);
 
 					animation = _animationRepository.Add(animation);
 
-					imageRepresentations.Add(x.Key, animation);
+					imageRepresentations.Add(namedImage.Key, animation);
 				}
 			}
 
