@@ -115,8 +115,8 @@ namespace Obtanix
             _settingsAccess = settingsAccess;
             // The handler is static, so removing it first keeps one subscription however many
             // converters are built.
-            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(FindAssembly);
-            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FindAssembly);
+            AppDomain.CurrentDomain.AssemblyResolve -= FindAssembly;
+            AppDomain.CurrentDomain.AssemblyResolve += FindAssembly;
         }
 
         public static Assembly FindAssembly(System.Object sender, ResolveEventArgs args)

@@ -14,10 +14,10 @@ namespace Obtanix
         {
             // Four source specifications map to one target converter; CanConvertFrom accepts
             // exactly these keys, matched case-sensitively by the default string comparer.
-            _conversionClasses.Add("ProTech GII 5418-3654A Version-179", new Action<string, ISettingsAccess2, IUserMessages>(ExecuteProTechGII54183654BVersion181Converter));
-            _conversionClasses.Add("ProTechGII Version-180", new Action<string, ISettingsAccess2, IUserMessages>(ExecuteProTechGII54183654BVersion181Converter));
-            _conversionClasses.Add("ProTechGII Version-178", new Action<string, ISettingsAccess2, IUserMessages>(ExecuteProTechGII54183654BVersion181Converter));
-            _conversionClasses.Add("ProTechGII Version-176", new Action<string, ISettingsAccess2, IUserMessages>(ExecuteProTechGII54183654BVersion181Converter));
+            _conversionClasses.Add("ProTech GII 5418-3654A Version-179", ExecuteProTechGII54183654BVersion181Converter);
+            _conversionClasses.Add("ProTechGII Version-180", ExecuteProTechGII54183654BVersion181Converter);
+            _conversionClasses.Add("ProTechGII Version-178", ExecuteProTechGII54183654BVersion181Converter);
+            _conversionClasses.Add("ProTechGII Version-176", ExecuteProTechGII54183654BVersion181Converter);
         }
 
         #region ISettingsConversionLibrary Members

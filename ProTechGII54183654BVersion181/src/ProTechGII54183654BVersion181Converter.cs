@@ -20,8 +20,8 @@ namespace Obtanix
 
             // The handler is static, so removing it first keeps one subscription however many
             // converters are built.
-            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(FindAssembly);
-            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FindAssembly);
+            AppDomain.CurrentDomain.AssemblyResolve -= FindAssembly;
+            AppDomain.CurrentDomain.AssemblyResolve += FindAssembly;
         }
 
         public static Assembly FindAssembly(Object sender, ResolveEventArgs args)

@@ -28,8 +28,8 @@ namespace Obtanix
             _settingsAccess = settingsAccess;
             // Lets the runtime find the shared conversion library when normal probing fails. The
             // handler is static, so removing it first keeps one subscription per process.
-            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(FindAssembly);
-            AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FindAssembly);
+            AppDomain.CurrentDomain.AssemblyResolve -= FindAssembly;
+            AppDomain.CurrentDomain.AssemblyResolve += FindAssembly;
         }
 
         public static Assembly FindAssembly(System.Object sender, ResolveEventArgs args)
