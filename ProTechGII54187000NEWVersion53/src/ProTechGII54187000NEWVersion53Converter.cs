@@ -34,12 +34,11 @@ namespace Obtanix
 
         public static Assembly FindAssembly(System.Object sender, ResolveEventArgs args)
         {
-            AssemblyName assemblyName = new AssemblyName(args.Name);
-            string dllName = assemblyName.Name;
+            string assemblyName = new AssemblyName(args.Name).Name;
 
             // Any other assembly name returns null, so other resolve handlers or the normal load
             // failure still apply.
-            if (!string.Equals(dllName, "9927-1810K", StringComparison.OrdinalIgnoreCase))
+            if (!string.Equals(assemblyName, "9927-1810K", StringComparison.OrdinalIgnoreCase))
                 return null;
 
             // This is the machine-wide common application data folder, not the plug-in's own

@@ -92,8 +92,8 @@ namespace Obtanix
         public static Assembly FindAssembly(object sender, ResolveEventArgs args)
         {
             // Only the conversion engine is resolved here; any other name is left to the runtime.
-            string str = new AssemblyName(args.Name).Name;
-            if (!string.Equals(str, "9927-1810K", StringComparison.OrdinalIgnoreCase))
+            string assemblyName = new AssemblyName(args.Name).Name;
+            if (!string.Equals(assemblyName, "9927-1810K", StringComparison.OrdinalIgnoreCase))
                 return null;
             string fullName = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Obtanix\ToolKit\SettingsConversion\9927-1810K.dll";
             // Returning null lets the runtime continue its normal failure path when the file is
